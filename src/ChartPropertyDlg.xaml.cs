@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using Common;
-using WpfControl;
 
 namespace SfChartControl
 {

@@ -10,7 +10,7 @@ namespace SfChartControl
         {
             InitializeComponent();
             // The chart type is set once here, before any item is chosen in the combo.
-            _chart.SetChartType(ChartType.당직);
+            _chart.SetChartType(ChartType.Pie);
         }
 
 

@@ -37,7 +37,7 @@ namespace SfChartControl
 
             var prop = new ChartProperty()
             {
-                ChartType = ChartType.StackBar100,
+                ChartType = ChartType.StackingBar100,
                 ShowLabel = true,
                 LabelType = ChartProperty.ELabelType.Value,
                 LegendPosition = ChartProperty.ELegendPosition.Auto
