@@ -116,8 +116,8 @@ namespace SfChartControl
         /// header and any strip lines added through AddHorizontalLine.
         /// </summary>
         void ApplyProperty() {
-            ChartDock dock = Property.LegendDock == ChartProperty.ELegendDock.Left ? ChartDock.Left : ChartDock.Right;
-            LegendPosition position = Property.LegendPosition == ChartProperty.ELegendPosition.Auto ? LegendPosition.Inside : LegendPosition.Outside;
+            ChartDock dock = Property.LegendDock == ChartProperty.ELegendDock.Left ? ChartDock.Left : Property.LegendDock == ChartProperty.ELegendDock.Top ? ChartDock.Top : ChartDock.Right;
+            LegendPosition position = Property.LegendPosition == ChartProperty.ELegendPosition.Outside ? LegendPosition.Outside : LegendPosition.Inside;
 
 
             var legend = _chart.Legend as ChartLegend;
@@ -129,8 +129,8 @@ namespace SfChartControl
             }
             if (legend == null || createNew) {
                 _chart.Legend = new ChartLegend {
-                    DockPosition = Property.LegendDock == ChartProperty.ELegendDock.Left ? ChartDock.Left : ChartDock.Right,
-                    LegendPosition = Property.LegendPosition == ChartProperty.ELegendPosition.Auto ? LegendPosition.Inside : LegendPosition.Outside
+                    DockPosition = dock,
+                    LegendPosition = position
                 };
             }
 

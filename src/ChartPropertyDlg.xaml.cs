@@ -32,7 +32,7 @@ namespace SfChartControl
 
             _cbShowLabel.IsChecked = prop.ShowLabel;
             _cbShowTooltip.IsChecked = prop.ShowTooltip;
-            _cbInside.IsChecked = (prop.LegendPosition == ChartProperty.ELegendPosition.Inside);
+            _cbInside.IsChecked = (prop.LegendPosition != ChartProperty.ELegendPosition.Outside);
 
             // Any dock other than Top selects Right.
             if (prop.LegendDock == ChartProperty.ELegendDock.Top)

@@ -55,7 +55,7 @@ namespace Syncfusion.UI.Xaml.Charts
         public Brush Background { get; set; }
     }
 
-    public enum ChartDock { Left, Right }
+    public enum ChartDock { Left, Right, Top }
 
     public enum LegendPosition { Inside, Outside }
 
