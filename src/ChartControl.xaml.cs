@@ -299,11 +299,13 @@ namespace SfChartControl
                 _chart.Series.Clear();
             }
 
-            // A pie chart type gives a PieSeries, which is not an XyDataSeries, so the cast yields
-            // null and the next line throws.
-            var series = CreateSeries() as XyDataSeries;
+            // A pie chart type gives a PieSeries, which is not an XyDataSeries but binds Y alike.
+            var series = CreateSeries();
             series!.XBindingPath = "XValue";
-            series.YBindingPath = "YValue";
+            if (series is XyDataSeries xySeries)
+                xySeries.YBindingPath = "YValue";
+            else if (series is PieSeries pieSeries)
+                pieSeries.YBindingPath = "YValue";
             series.Label = seriesName;
             series.ItemsSource = list;
 
@@ -416,8 +418,15 @@ namespace SfChartControl
             };
             if (dlg.ShowDialog() == true) {
                 using Stream stream = dlg.OpenFile();
-                // The image is always PNG-encoded, whatever extension was chosen in the dialog.
-                _chart.Save(stream, new PngBitmapEncoder());
+                // The image is encoded in the format its extension names; PNG for any other.
+                BitmapEncoder encoder = System.IO.Path.GetExtension(dlg.FileName).ToLowerInvariant() switch {
+                    ".bmp" => new BmpBitmapEncoder(),
+                    ".jpg" or ".jpeg" => new JpegBitmapEncoder(),
+                    ".gif" => new GifBitmapEncoder(),
+                    ".tif" or ".tiff" => new TiffBitmapEncoder(),
+                    _ => new PngBitmapEncoder()
+                };
+                _chart.Save(stream, encoder);
             }
         }
 
