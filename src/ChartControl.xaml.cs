@@ -14,7 +14,7 @@ using System.Windows.Shapes;
 namespace SfChartControl
 {
     /// <summary>
-    /// Interaction logic for SfChart.xaml
+    /// Interaction logic for ChartControl.xaml
     /// </summary>
     public partial class ChartControl : UserControl
     {
