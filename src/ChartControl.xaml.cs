@@ -38,8 +38,8 @@ namespace SfChartControl
         }
 
         public void SetAxisHeader(string xaxis, string yaxis) {
-            ((ChartAxis)_chart.PrimaryAxis).Header = xaxis;
-            ((ChartAxis)_chart.SecondaryAxis).Header = yaxis;
+            _chart.PrimaryAxis.Header = xaxis;
+            _chart.SecondaryAxis.Header = yaxis;
         }
 
         public void SetNumericalAxis() {
@@ -165,8 +165,8 @@ namespace SfChartControl
             // after this call or they are lost.
             ApplyProperty();
             _chart.Header = _data.Title;
-            ((ChartAxis)_chart.PrimaryAxis).Header = _data.XAxisHeader;
-            ((ChartAxis)_chart.SecondaryAxis).Header = _data.YAxisHeader;
+            _chart.PrimaryAxis.Header = _data.XAxisHeader;
+            _chart.SecondaryAxis.Header = _data.YAxisHeader;
             _chart.Series.Clear();
 
             for (int i = 0; i < _data.SeriesList.Count; i++) {
@@ -202,7 +202,7 @@ namespace SfChartControl
         public void DrawChart(List<PeriodDataRow> rows, (int start, int end) range) {
             ApplyProperty();
             _chart.Series.Clear();
-            (_chart.SecondaryAxis as ChartAxis).Header = rows[0].Unit;
+            _chart.SecondaryAxis.Header = rows[0].Unit;
 
             foreach (var row in rows) {
                 DrawChart(row, row.Column0, range.start, range.end, true);
@@ -220,7 +220,7 @@ namespace SfChartControl
         public void DrawChart(List<YearDataRow> rows, (int start, int end) range) {
             ApplyProperty();
             _chart.Series.Clear();
-            (_chart.SecondaryAxis as ChartAxis).Header = rows[0].Unit;
+            _chart.SecondaryAxis.Header = rows[0].Unit;
 
             foreach (var row in rows) {
                 DrawChart(row, row.Column0, range.start, range.end, true);
@@ -301,7 +301,7 @@ namespace SfChartControl
 
             // A pie chart type gives a PieSeries, which is not an XyDataSeries but binds Y alike.
             var series = CreateSeries();
-            series!.XBindingPath = "XValue";
+            series.XBindingPath = "XValue";
             if (series is XyDataSeries xySeries)
                 xySeries.YBindingPath = "YValue";
             else if (series is PieSeries pieSeries)
@@ -324,7 +324,7 @@ namespace SfChartControl
         /// </summary>
         void AddSeries(List<CategorySeriesViewModel> list, string seriesName, string color = null) {
             var series = CreateSeries();
-            series!.XBindingPath = "CategoryName";
+            series.XBindingPath = "CategoryName";
             series.Label = seriesName;
             series.ItemsSource = list;
             series.ShowTooltip = Property.ShowTooltip;
@@ -456,7 +456,7 @@ namespace SfChartControl
                 DataObject obj = new();
                 obj.SetData(DataFormats.StringFormat, "chart");
                 obj.SetData("Object", this);
-                DragDrop.DoDragDrop(this, obj, DragDropEffects.Move); ;
+                DragDrop.DoDragDrop(this, obj, DragDropEffects.Move);
             }
         }
         protected override void OnDragLeave(DragEventArgs e) {
