@@ -27,7 +27,7 @@ namespace SfChartControl
 
             _comboChartType.ItemsSource = StandardUtil.EnumToStrings<ChartType>();
             // Assumes ChartType values run 0..n-1 in the same order EnumToStrings lists them, so
-            // the combo index and the enum value match. Line 73 relies on this too.
+            // the combo index and the enum value match. Apply relies on this too.
             _comboChartType.SelectedIndex = (int)prop.ChartType;
 
             _cbShowLabel.IsChecked = prop.ShowLabel;
